@@ -1,0 +1,9 @@
+public enum Figures
+{
+    Pawn,
+    Rook,
+    Knight,
+    Bishop,
+    Queen,
+    King
+}
