@@ -32,10 +32,10 @@ namespace UnityEngine
             return original is GameObject ? copy as T : copy.components[source.components.IndexOf(original as Component)] as T;
         }
 
+        // As in Unity, the object goes at the end of the frame: until then it is still there and not == null.
         public static void Destroy(Object obj)
         {
-            obj.destroyed = true;
-            Engine.objects.Remove(obj as GameObject);
+            Engine.destroying.Add(obj);
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object
@@ -133,6 +133,7 @@ namespace UnityEngine
         public const float Step = 0.1f;
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<Coroutine> coroutines = new List<Coroutine>();
+        internal static List<Object> destroying = new List<Object>();
         static float time;
 
         public static bool Waiting => coroutines.Count > 0;
@@ -151,6 +152,12 @@ namespace UnityEngine
                 if (coroutine.wakeTime <= time)
                     Resume(coroutine);
             }
+            foreach (Object obj in destroying)
+            {
+                obj.destroyed = true;
+                objects.Remove(obj as GameObject);
+            }
+            destroying.Clear();
         }
 
         internal static void Resume(Coroutine coroutine)
