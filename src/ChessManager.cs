@@ -133,6 +133,7 @@ public class ChessManager : MonoBehaviour
         selectedPiece = piece;
         ShowPossibleMoves(piece.GenAllMoves());
         DisableAllFigureColliders();
+        piece.SetInteractivity(true);
     }
 
     public void MoveSelectedFigure(Vector2Int targetPos)
@@ -388,7 +389,6 @@ public class ChessManager : MonoBehaviour
             else
             {
                 Figure newFigure = Instantiate(fig, new Vector3(toSquare.x * 2 - 7, y, toSquare.y * 2 - 7), Quaternion.identity);
-                allFigures.Add(newFigure);
                 CompletePromotion(toSquare, Figures.Queen, aiSide, newFigure);
                 yield break;
             }
@@ -433,6 +433,7 @@ public class ChessManager : MonoBehaviour
     public void CompletePromotion(Vector2Int boardPos, Figures promoteTo, Figure.Color color, Figure newFigure)
     {
         ChessBoard[boardPos.x, boardPos.y] = new MyOwnType(promoteTo, color);
+        allFigures.Add(newFigure);
 
         newFigure.FigureColor = color;
         newFigure.FigureType = promoteTo;

@@ -1,20 +1,14 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 // The scene holds the figures and the ChessManager, so tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class PieceTests
 {
-    // A ChessManager woken in a scene of the stand-in, with its opening board.
+    // The game's scene, woken in the stand-in, with its opening board.
     static ChessManager Manager()
     {
-        SceneManager.build = () =>
-        {
-            new GameObject().AddComponent<King>();
-            new GameObject().AddComponent<ChessManager>();
-        };
-        SceneManager.LoadScene(0);
+        Game.Start();
         return ChessManager.Instance;
     }
 
@@ -110,8 +104,7 @@ public class PieceTests
     public void BotAnswersALegalBlackMoveInBoardCoordinates()
     {
         ChessManager manager = Manager();
-        manager.humanSide = Figure.Color.White;
-        Bot bot = new GameObject().AddComponent<Bot>();
+        Bot bot = manager.bot;
 
         var (from, to) = bot.GetMoveFromHaskellBot();
 
