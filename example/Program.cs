@@ -58,7 +58,7 @@ public static class Game
         SetField(sideSelector, "chessManager", chessManager);
     }
 
-    static Figure MakeFigure(Figures type, Figure.Color color, int row, int column, bool prefab = false)
+    public static Figure MakeFigure(Figures type, Figure.Color color, int row, int column, bool prefab = false)
     {
         GameObject figureObject = new GameObject(color + " " + type, prefab);
         figureObject.transform.position = new Vector3(row * 2 - 7, 0.5f, column * 2 - 7);

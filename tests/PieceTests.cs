@@ -1,5 +1,3 @@
-using UnityEngine;
-
 // The scene holds the figures and the ChessManager, so tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -14,13 +12,8 @@ public class PieceTests
 
     static Figure Place(Figures type, Figure.Color color, int row, int column)
     {
-        GameObject figureObject = new GameObject();
-        figureObject.transform.position = new UnityEngine.Vector3(row * 2 - 7, 0, column * 2 - 7);
-        Figure figure = (Figure)figureObject.AddComponent(typeof(Figure).Assembly.GetType(type == Figures.Queen ? nameof(Quenn) : type.ToString()));
-        figure.FigureType = type;
-        figure.FigureColor = color;
         ChessManager.Instance.ChessBoard[row, column] = new MyOwnType(type, color);
-        return figure;
+        return Game.MakeFigure(type, color, row, column);
     }
 
     // The moves as board squares "row,column", in order.
