@@ -4,12 +4,12 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Rendering;
 using TMPro;
-public struct MyOwnType
+public struct BoardPiece
 {
     public Figures FigureType;
     public Figure.Color FigureColor;
 
-    public MyOwnType(Figures type, Figure.Color color)
+    public BoardPiece(Figures type, Figure.Color color)
     {
         FigureType = type;
         FigureColor = color;
@@ -19,7 +19,7 @@ public struct MyOwnType
 public class ChessManager : MonoBehaviour
 {
     public static ChessManager Instance { get; private set; }
-    public MyOwnType[,] ChessBoard = new MyOwnType[8, 8];
+    public BoardPiece[,] ChessBoard = new BoardPiece[8, 8];
     public GameObject moveIndicatorPrefab;
     private List<GameObject> moveIndicators = new List<GameObject>();
     public Figure selectedPiece;
@@ -49,29 +49,29 @@ public class ChessManager : MonoBehaviour
     {
         for (int i = 0; i < 8; i++)
         {
-            ChessBoard[1, i] = new MyOwnType(Figures.Pawn, Figure.Color.White);
+            ChessBoard[1, i] = new BoardPiece(Figures.Pawn, Figure.Color.White);
         }
         for (int i = 0; i < 8; i++)
         {
-            ChessBoard[6, i] = new MyOwnType(Figures.Pawn, Figure.Color.Black);
+            ChessBoard[6, i] = new BoardPiece(Figures.Pawn, Figure.Color.Black);
         }
-        ChessBoard[0, 0] = new MyOwnType(Figures.Rook, Figure.Color.White);
-        ChessBoard[0, 1] = new MyOwnType(Figures.Knight, Figure.Color.White);
-        ChessBoard[0, 2] = new MyOwnType(Figures.Bishop, Figure.Color.White);
-        ChessBoard[0, 3] = new MyOwnType(Figures.King, Figure.Color.White);
-        ChessBoard[0, 4] = new MyOwnType(Figures.Queen, Figure.Color.White);
-        ChessBoard[0, 5] = new MyOwnType(Figures.Bishop, Figure.Color.White);
-        ChessBoard[0, 6] = new MyOwnType(Figures.Knight, Figure.Color.White);
-        ChessBoard[0, 7] = new MyOwnType(Figures.Rook, Figure.Color.White);
+        ChessBoard[0, 0] = new BoardPiece(Figures.Rook, Figure.Color.White);
+        ChessBoard[0, 1] = new BoardPiece(Figures.Knight, Figure.Color.White);
+        ChessBoard[0, 2] = new BoardPiece(Figures.Bishop, Figure.Color.White);
+        ChessBoard[0, 3] = new BoardPiece(Figures.King, Figure.Color.White);
+        ChessBoard[0, 4] = new BoardPiece(Figures.Queen, Figure.Color.White);
+        ChessBoard[0, 5] = new BoardPiece(Figures.Bishop, Figure.Color.White);
+        ChessBoard[0, 6] = new BoardPiece(Figures.Knight, Figure.Color.White);
+        ChessBoard[0, 7] = new BoardPiece(Figures.Rook, Figure.Color.White);
 
-        ChessBoard[7, 0] = new MyOwnType(Figures.Rook, Figure.Color.Black);
-        ChessBoard[7, 1] = new MyOwnType(Figures.Knight, Figure.Color.Black);
-        ChessBoard[7, 2] = new MyOwnType(Figures.Bishop, Figure.Color.Black);
-        ChessBoard[7, 3] = new MyOwnType(Figures.King, Figure.Color.Black);
-        ChessBoard[7, 4] = new MyOwnType(Figures.Queen, Figure.Color.Black);
-        ChessBoard[7, 5] = new MyOwnType(Figures.Bishop, Figure.Color.Black);
-        ChessBoard[7, 6] = new MyOwnType(Figures.Knight, Figure.Color.Black);
-        ChessBoard[7, 7] = new MyOwnType(Figures.Rook, Figure.Color.Black);
+        ChessBoard[7, 0] = new BoardPiece(Figures.Rook, Figure.Color.Black);
+        ChessBoard[7, 1] = new BoardPiece(Figures.Knight, Figure.Color.Black);
+        ChessBoard[7, 2] = new BoardPiece(Figures.Bishop, Figure.Color.Black);
+        ChessBoard[7, 3] = new BoardPiece(Figures.King, Figure.Color.Black);
+        ChessBoard[7, 4] = new BoardPiece(Figures.Queen, Figure.Color.Black);
+        ChessBoard[7, 5] = new BoardPiece(Figures.Bishop, Figure.Color.Black);
+        ChessBoard[7, 6] = new BoardPiece(Figures.Knight, Figure.Color.Black);
+        ChessBoard[7, 7] = new BoardPiece(Figures.Rook, Figure.Color.Black);
     }
 
     public void ShowPossibleMoves(List<Vector2> moves)
@@ -164,9 +164,9 @@ public class ChessManager : MonoBehaviour
         }
 
         selectedPiece.transform.position = pos;
-        MyOwnType temp = ChessBoard[selectedBoardPos.x, selectedBoardPos.y];
+        BoardPiece temp = ChessBoard[selectedBoardPos.x, selectedBoardPos.y];
         ChessBoard[targetBoardPos.x, targetBoardPos.y] = temp;
-        ChessBoard[selectedBoardPos.x, selectedBoardPos.y] = default(MyOwnType);
+        ChessBoard[selectedBoardPos.x, selectedBoardPos.y] = default(BoardPiece);
 
         if (IsPromotion(selectedPiece, targetBoardPos))
         {
@@ -277,7 +277,7 @@ public class ChessManager : MonoBehaviour
         {
             for (int col = 0; col < 8; col++)
             {
-                MyOwnType piece = ChessBoard[row, col];
+                BoardPiece piece = ChessBoard[row, col];
 
                 if (piece.FigureColor == Figure.Color.Non)
                 {
@@ -293,7 +293,7 @@ public class ChessManager : MonoBehaviour
         return boardString;
     }
 
-    private string GetPieceCode(MyOwnType piece)
+    private string GetPieceCode(BoardPiece piece)
     {
         string symbol = (piece.FigureType.ToString()).Substring(0, 1);
 
@@ -432,7 +432,7 @@ public class ChessManager : MonoBehaviour
 
     public void CompletePromotion(Vector2Int boardPos, Figures promoteTo, Figure.Color color, Figure newFigure)
     {
-        ChessBoard[boardPos.x, boardPos.y] = new MyOwnType(promoteTo, color);
+        ChessBoard[boardPos.x, boardPos.y] = new BoardPiece(promoteTo, color);
         allFigures.Add(newFigure);
 
         newFigure.FigureColor = color;

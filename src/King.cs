@@ -21,8 +21,8 @@ public class King : Figure
             Vector2Int newBoardPos = new Vector2Int(originalPos.x + directionX[i], originalPos.y + directionZ[i]);
             if (IsInsideBoard(newBoardPos))
             {
-                MyOwnType myStruct = ChessManager.Instance.ChessBoard[newBoardPos.x, newBoardPos.y];
-                if (!(myStruct.FigureColor != Color.Non && myStruct.FigureColor == FigureColor))
+                BoardPiece piece = ChessManager.Instance.ChessBoard[newBoardPos.x, newBoardPos.y];
+                if (!(piece.FigureColor != Color.Non && piece.FigureColor == FigureColor))
                 {
                     moves.Add(new Vector2(newBoardPos.x * 2 - 7, newBoardPos.y * 2 - 7));
                 }

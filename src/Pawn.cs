@@ -71,7 +71,7 @@ public class Pawn : Figure
     {
         if (!IsInsideBoard(x, y)) return false;
 
-        MyOwnType p = ChessManager.Instance.ChessBoard[x, y];
+        BoardPiece p = ChessManager.Instance.ChessBoard[x, y];
         return p.FigureColor != Color.Non && p.FigureColor != myColor;
     }
 

@@ -12,7 +12,7 @@ public class PieceTests
 
     static Figure Place(Figures type, Figure.Color color, int row, int column)
     {
-        ChessManager.Instance.ChessBoard[row, column] = new MyOwnType(type, color);
+        ChessManager.Instance.ChessBoard[row, column] = new BoardPiece(type, color);
         return Game.MakeFigure(type, color, row, column);
     }
 
@@ -24,7 +24,7 @@ public class PieceTests
 
     static Figure OnEmptyBoard(Figures type, Figure.Color color, int row, int column)
     {
-        Manager().ChessBoard = new MyOwnType[8, 8];
+        Manager().ChessBoard = new BoardPiece[8, 8];
         return Place(type, color, row, column);
     }
 
@@ -101,7 +101,7 @@ public class PieceTests
 
         var (from, to) = bot.GetMoveFromHaskellBot();
 
-        MyOwnType piece = manager.ChessBoard[from.x, from.y];
+        BoardPiece piece = manager.ChessBoard[from.x, from.y];
         Assert.Equal(Figure.Color.Black, piece.FigureColor);
         Assert.Contains($"{to.x},{to.y}", Squares(Place(piece.FigureType, piece.FigureColor, from.x, from.y)));
         Assert.False(bot.promotion);
