@@ -173,20 +173,20 @@ public class ChessManager : MonoBehaviour
             SetAllPiecesInteractable(false);
             PromotionUI.Instance.Show(targetBoardPos);
 
-            Figure fig2 = null;
+            Figure promotedPawn = null;
             foreach (Figure f in allFigures)
             {
                 Vector2Int p = new Vector2Int(Mathf.RoundToInt((f.transform.position.x + 7f) / 2f), Mathf.RoundToInt((f.transform.position.z + 7f) / 2f));
                 if (p == targetBoardPos)
                 {
                     Destroy(f.gameObject);
-                    fig2 = f;
+                    promotedPawn = f;
                     break;
                 }
             }
-            if (fig2 != null)
+            if (promotedPawn != null)
             {
-                allFigures.Remove(fig2);
+                allFigures.Remove(promotedPawn);
             }
 
             return;
@@ -212,8 +212,8 @@ public class ChessManager : MonoBehaviour
     }
     public void DisableAllFigureColliders()
     {
-        Figure[] allFigures = FindObjectsOfType<Figure>();
-        foreach (Figure f in allFigures)
+        Figure[] figures = FindObjectsOfType<Figure>();
+        foreach (Figure f in figures)
         {
             f.SetInteractivity(false);
         }
@@ -221,8 +221,8 @@ public class ChessManager : MonoBehaviour
 
     public void EnableFiguresForCurrentTurn()
     {
-        Figure[] allFigures = FindObjectsOfType<Figure>();
-        foreach (Figure f in allFigures)
+        Figure[] figures = FindObjectsOfType<Figure>();
+        foreach (Figure f in figures)
         {
             f.SetInteractivity(f.FigureColor == currentTurn);
         }

@@ -34,8 +34,8 @@ public class ClickManager : MonoBehaviour
             if (clickedIndicator != null)
             {
                 Vector3 pos=clickedIndicator.transform.position;
-                Vector2Int selectIndicator = new Vector2Int((int)pos.x, (int)pos.z);
-                ChessManager.Instance.MoveSelectedFigure(selectIndicator);
+                Vector2Int indicatorPos = new Vector2Int((int)pos.x, (int)pos.z);
+                ChessManager.Instance.MoveSelectedFigure(indicatorPos);
                 return;
             }
 

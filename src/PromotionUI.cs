@@ -11,10 +11,10 @@ public class PromotionUI : MonoBehaviour
         gameObject.SetActive(false);
     }
 
-    public void Show(Vector2 Piece)
+    public void Show(Vector2 boardPos)
     {
         gameObject.SetActive(true);
-        PlaceTo = Piece;
+        PlaceTo = boardPos;
     }
     public void ChooseQueen() { Choose(Figures.Queen); }
     public void ChooseRook() { Choose(Figures.Rook); }
