@@ -142,7 +142,7 @@ public class ChessManager : MonoBehaviour
             return;
         Vector2Int selectedBoardPos = new Vector2Int(Mathf.RoundToInt((selectedPiece.transform.position.x + 7f) / 2f), Mathf.RoundToInt((selectedPiece.transform.position.z + 7f) / 2f));
         Vector2Int targetBoardPos = new Vector2Int((targetPos.x + 7) / 2, (targetPos.y + 7) / 2);
-        Vector3 pos = new Vector3((float)(targetBoardPos.x * 2 - 7), selectedPiece.transform.position.y, (float)(targetBoardPos.y * 2 - 7));
+        Vector3 pos = new Vector3(targetBoardPos.x * 2 - 7, selectedPiece.transform.position.y, targetBoardPos.y * 2 - 7);
         Figure fig = null;
         foreach (Figure f in allFigures)
         {
@@ -164,8 +164,7 @@ public class ChessManager : MonoBehaviour
         }
 
         selectedPiece.transform.position = pos;
-        BoardPiece temp = ChessBoard[selectedBoardPos.x, selectedBoardPos.y];
-        ChessBoard[targetBoardPos.x, targetBoardPos.y] = temp;
+        ChessBoard[targetBoardPos.x, targetBoardPos.y] = ChessBoard[selectedBoardPos.x, selectedBoardPos.y];
         ChessBoard[selectedBoardPos.x, selectedBoardPos.y] = default(BoardPiece);
 
         if (IsPromotion(selectedPiece, targetBoardPos))
@@ -285,8 +284,7 @@ public class ChessManager : MonoBehaviour
                     continue;
                 }
 
-                string pieceCode = GetPieceCode(piece);
-                boardString += pieceCode;
+                boardString += GetPieceCode(piece);
             }
         }
 
@@ -295,7 +293,7 @@ public class ChessManager : MonoBehaviour
 
     private string GetPieceCode(BoardPiece piece)
     {
-        string symbol = (piece.FigureType.ToString()).Substring(0, 1);
+        string symbol = piece.FigureType.ToString().Substring(0, 1);
 
         if (piece.FigureType == Figures.Knight)
         {

@@ -6,18 +6,15 @@ public class Pawn : Figure
 {
     public override void MoveFigure(int directionIndex)
     {
-        Vector3 pos = transform.position;
-
-        transform.position = pos;
     }
     public override List<Vector2> GenAllMoves()
     {
         Vector2Int currentPos = new Vector2Int(Mathf.RoundToInt((transform.position.x + 7f) / 2f), Mathf.RoundToInt((transform.position.z + 7f) / 2f));
 
         if (Figure.Color.White == FigureColor)
-            return (PawnMove(currentPos, 1, Color.White, 1));
+            return PawnMove(currentPos, 1, Color.White, 1);
         else
-            return (PawnMove(currentPos, -1, Color.Black, 6));
+            return PawnMove(currentPos, -1, Color.Black, 6);
 
 
     }
@@ -30,32 +27,24 @@ public class Pawn : Figure
 
         if (IsEmpty(i + direction, j))
         {
-            int newX = i + direction;
-            int newJ = j;
-            moves.Add(new Vector2(newX * 2 - 7, newJ * 2 - 7));
+            moves.Add(new Vector2((i + direction) * 2 - 7, j * 2 - 7));
         }
 
         if (i == rank && IsEmpty(i + direction, j) && IsEmpty(i + 2 * direction, j))
         {
-            int newX = i + 2 * direction;
-            int newJ = j;
-            moves.Add(new Vector2(newX * 2 - 7, newJ * 2 - 7));
+            moves.Add(new Vector2((i + 2 * direction) * 2 - 7, j * 2 - 7));
         }
 
         //capture to the left
         if (i > 0 && IsEnemy(i + direction, j + 1, color))
         {
-            int newX = i + direction;
-            int newJ = j + 1;
-            moves.Add(new Vector2(newX * 2 - 7, newJ * 2 - 7));
+            moves.Add(new Vector2((i + direction) * 2 - 7, (j + 1) * 2 - 7));
         }
 
         //capture to the right
         if (i < 7 && IsEnemy(i + direction, j - 1, color))
         {
-            int newX = i + direction;
-            int newJ = j - 1;
-            moves.Add(new Vector2(newX * 2 - 7, newJ * 2 - 7));
+            moves.Add(new Vector2((i + direction) * 2 - 7, (j - 1) * 2 - 7));
         }
 
         return moves;
