@@ -16,7 +16,7 @@ public class King : Figure
         Debug.Log(originalPos.y);
         int[] directionX = { -1, 0, 1, -1, 1, -1, 0, 1 };
         int[] directionZ = { 1, 1, 1, 0, 0, -1, -1, -1 };
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < directionX.Length; i++)
         {
             Vector2Int newBoardPos = new Vector2Int(originalPos.x + directionX[i], originalPos.y + directionZ[i]);
             if (IsInsideBoard(newBoardPos))
