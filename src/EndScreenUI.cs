@@ -23,6 +23,6 @@ public class EndScreenUI : MonoBehaviour
         ChessManager.ResetInstance();
         PromotionUI.ResetInstance();
         Instance = null;
-        UnityEngine.SceneManagement.SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
+        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
     }
 }

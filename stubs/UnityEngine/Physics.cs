@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: vectors, the camera straight above the board, rays and colliders, the mouse,
-// the log, the streaming-assets folder and the text and namespaces the scripts import.
+// the log, the streaming-assets folder and the end screen's text.
 namespace UnityEngine
 {
     public record struct Vector2(float x, float y)
@@ -80,20 +80,6 @@ namespace UnityEngine
                 .Select(c => new RaycastHit { collider = c, point = new Vector3(ray.origin.x, c.transform.position.y + c.size.y / 2, ray.origin.z) })
                 .OrderByDescending(hit => hit.point.y).ToArray();
         }
-    }
-}
-
-namespace UnityEngine.UI
-{
-    internal class Namespace
-    {
-    }
-}
-
-namespace UnityEngine.Rendering
-{
-    internal class Namespace
-    {
     }
 }
 
