@@ -1,7 +1,7 @@
 using UnityEngine;
 using Object = UnityEngine.Object;
 
-// The jobs of shared/JOBS.md, played through the example's scene with the commands a player types.
+// What a player does, played through the example's scene with the commands a player types.
 public class GameTests
 {
     static string Play(params string[] commands)
